@@ -21,11 +21,11 @@ namespace UpdaterStub
             string tempPath = StubHelpers.GetTempPath();
 
             // parameter 0 is the first reference application to copy
-            var reference1 = StubHelpers.CopyReferenceFileForStub(args[0]);
+            var applicationCopy = StubHelpers.CopyReferenceFileForStub(args[0]);
 
             if (!string.IsNullOrEmpty(args[1]))
             {
-                StubHelpers.CopyFileForStub(args[1], reference1 + ".config");
+                StubHelpers.CopyFileForStub(args[1], applicationCopy + ".config");
             }
 
             // copy the rest of the necessary files
@@ -36,7 +36,7 @@ namespace UpdaterStub
             StubHelpers.CopyFileForStub("patcher_update.exe");
 
             // Start the process
-            var exeParts = Path.GetFileName(reference1);
+            var exeParts = Path.GetFileName(applicationCopy);
             var exeToStart = Path.Combine(tempPath, exeParts);
             System.Diagnostics.Process.Start(exeToStart, string.Join(" ", args.Skip(2).Select(s => QuoteArgument(s)).ToArray()));
         }
