@@ -36,8 +36,7 @@ namespace UpdaterStub
             StubHelpers.CopyFileForStub("patcher_update.exe");
 
             // Start the process
-            var exeParts = Path.GetFileName(applicationCopy);
-            var exeToStart = Path.Combine(tempPath, exeParts);
+            var exeToStart = Path.Combine(tempPath, Path.GetFileName(applicationCopy));
             System.Diagnostics.Process.Start(exeToStart, string.Join(" ", args.Skip(2).Select(s => QuoteArgument(s)).ToArray()));
         }
 
