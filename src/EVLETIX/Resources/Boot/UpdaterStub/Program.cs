@@ -37,7 +37,7 @@ namespace UpdaterStub
 
             // Start the process
             var exeToStart = Path.Combine(tempPath, Path.GetFileName(applicationCopy));
-            System.Diagnostics.Process.Start(exeToStart, string.Join(" ", args.Skip(2).Select(s => QuoteArgument(s)).ToArray()));
+            System.Diagnostics.Process.Start(exeToStart, string.Join(" ", args.Skip(2).Select(s => QuoteArgument(s))));
         }
 
         static string QuoteArgument(string s)
